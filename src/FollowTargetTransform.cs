@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+
+
+public class FollowTargetTransform : MonoBehaviour
+{
+    public Transform _target;
+
+    /// <summary>
+    /// LateUpdate copies the position after the target has moved this frame.
+    /// </summary>
+    void LateUpdate()
+    {
+        if (_target == null) return;
+
+        try
+        {
+            this.transform.position = _target.position;
+        }
+        catch (Exception)
+        {
+            // Removes only this component; the GameObject stays.
+            Destroy(this);
+        }
+    }
+}

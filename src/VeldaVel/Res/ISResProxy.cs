@@ -1,0 +1,9 @@
+namespace VeldaVel.Res
+{
+	public interface ISResProxy
+	{
+		void Lock();
+
+		void Unlock();
+	}
+}
