@@ -1,15 +1,10 @@
 using UnityEngine;
 
 using VeldaVel.Res;
-using VeldaVel.Base.Platform;
-using VeldaVel.IO;
-using VeldaVel.Pool;
 using VeldaVel.Struct;
-using VeldaVel.Media;
 using VeldaVel.Base.Effect;
 using System.Text;
 using VeldaVel.Effect;
-using VeldaVel.Base.Json;
 
 public class EffectManager : Singleton<EffectManager>
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using VeldaVel.Struct;
 using VeldaVel.Log;
-using VeldaVel.Debug;
 using VeldaVel.Sound;
 using UnityEngine;
 using VeldaVel.Res;
@@ -166,7 +165,7 @@ namespace VeldaVel.Manager{
 
             string path = ResUtil.MakePath(soundName);
             string name = ResUtil.GetNameFromPath(soundName);
-            var res = VeldaVel.Res.ResourcesMgr.It.FindBundleRes(path, name) as BundleRes;
+            var res = VeldaVel.Res.ResourcesMgr.It.FindBundleRes(path, name, typeof(AudioClip)) as BundleRes;
           
 
             // The once object is created before loading, so its id can be returned at once. A

@@ -47,7 +47,7 @@ namespace VeldaVel.MyCamera
 
                 //计算偏移矢量
                 Vector3 vOffsetFactor = Vector3.up;
-                if (eCameraShakeType.eCST_Horizontal == _eShakeType)
+                if (eCameraShakeType.Horizontal == _eShakeType)
                 {
                     vOffsetFactor = Vector3.right;
                 }

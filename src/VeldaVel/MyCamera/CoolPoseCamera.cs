@@ -1,6 +1,5 @@
 using UnityEngine;
 using VeldaVel.Struct;
-using VeldaVel.Entry;
 
 namespace VeldaVel.MyCamera
 {

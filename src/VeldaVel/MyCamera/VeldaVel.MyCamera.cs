@@ -1,7 +1,6 @@
 using UnityEngine;
 using VeldaVel.Struct;
 using VeldaVel.Log;
-using VeldaVel.Debug;
 using System.Collections.Generic;
 
 namespace VeldaVel.MyCamera

@@ -1,0 +1,6 @@
+namespace VeldaVel.States
+{
+	public interface IStateCreator
+	{
+	}
+}
