@@ -463,6 +463,8 @@ public partial class GameChar : MonoBehaviour {
 			SetAnimAlways();
 		}
 
+		SendMessage("OnModelChanged_3rd", SendMessageOptions.DontRequireReceiver);
+
 		eventd.dispatchEvent (new HEvent ("OnModelChanged"));
 
 		StartTimerModelChange ();

@@ -36,7 +36,7 @@ public class FrameworkTests : SceneTest
     [Fact]
     public void ChangeModelTellsTheCharactersListeners()
     {
-        GameChar c = MakeChar("hero", Vector3.zero, "standby");
+        GameChar c = DemoScene.MakeChar("hero", Vector3.zero);
         c.Init();
         var names = new List<string>();
         c.eventd.addEventListener("OnModelChanged", e => names.Add(e.Name));

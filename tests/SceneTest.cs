@@ -39,29 +39,4 @@ public abstract class SceneTest
         File.WriteAllText(path, content);
         return path;
     }
-
-    /// <summary>
-    /// A character as a scene holds it: a GameChar with a child "model" that has an Animation of
-    /// the named clips (one second each) and a renderer two units tall.
-    /// </summary>
-    protected static GameChar MakeChar(string name, Vector3 position, params string[] clips)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = position;
-        GameChar c = go.AddComponent<GameChar>();
-        GameObject model = new GameObject("model");
-        model.transform.parent = go.transform;
-        model.transform.localPosition = Vector3.zero;
-        Animation anim = model.AddComponent<Animation>();
-        foreach (string clip in clips)
-        {
-            AnimationClip ac = new AnimationClip();
-            ac.name = clip;
-            ac.length = 1f;
-            anim.AddClip(ac, clip);
-        }
-        model.AddComponent<MeshRenderer>();
-        model.AddComponent<MeshFilter>().mesh.bounds = new Bounds(new Vector3(0, 1, 0), new Vector3(1, 2, 1));
-        return c;
-    }
 }

@@ -70,11 +70,11 @@ namespace UnityEngine
             }
         }
 
-        static void Each(string method)
+        static void Each(string method, bool startedOnly)
         {
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())
             {
-                if (mb.IsLive() && mb.started)
+                if (mb.IsLive() && (mb.started || !startedOnly))
                     mb.Invoke(method);
             }
         }
@@ -83,7 +83,7 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
 
-            Each("FixedUpdate");
+            Each("FixedUpdate", false);
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())
                 mb.EnsureStarted();
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())
@@ -99,7 +99,7 @@ namespace UnityEngine
                 if (c.IsLive())
                     Call(c.EngineUpdate);
             }
-            Each("LateUpdate");
+            Each("LateUpdate", true);
             Render();
             Input.EndFrame();
             DestroyPending();

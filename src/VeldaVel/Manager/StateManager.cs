@@ -48,6 +48,13 @@ namespace VeldaVel.Manager
 			get{ return current; }
 		}
 
+		// Makes the view of that state type the current one.
+		public void changeState(string stateType, BaseStateView view)
+		{
+			currentStateType = stateType;
+			current = view;
+		}
+
 	
 		public void update()
 		{

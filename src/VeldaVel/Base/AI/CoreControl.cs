@@ -45,19 +45,26 @@ namespace VeldaVel.Base.AI
     {
         private GameChar m_charOwner = null;
         private MoveController m_ctrlMove = null;
+        private BaseSpeciality m_speciality = null;
 
         public RoleCoreControl()
         {
         }
 
         /// <summary>
-        /// Keeps only the owner and its move controller. stateIdle is ignored and no state is
-        /// entered.
+        /// Keeps the owner, its move controller and a new speciality. stateIdle is ignored and no
+        /// state is entered.
         /// </summary>
         public override void Init(GameChar charIn, AIState.enumAIState stateIdle)
         {
             m_charOwner = charIn;
             m_ctrlMove = charIn.GetMoveCtrl();
+            m_speciality = new BaseSpeciality();
+        }
+
+        public override BaseSpeciality GetSpeciality()
+        {
+            return m_speciality;
         }
 
         public override void AttackTarget(UnityEngine.GameObject obj)
