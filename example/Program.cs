@@ -46,6 +46,7 @@ public static class DemoScene
 
         GameObject model = new GameObject("model");
         model.transform.parent = go.transform;
+        model.transform.localPosition = Vector3.zero;
         Animation anim = model.AddComponent<Animation>();
         foreach (string clipName in Clips)
         {
