@@ -11,7 +11,8 @@ public class FollowTargetTransform : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        if (_target == null) return;
+        // Only an unset target is skipped; a destroyed one throws below and removes this component.
+        if (ReferenceEquals(_target, null)) return;
 
         try
         {

@@ -5,10 +5,9 @@ namespace VeldaVel.Res
 {
     public class BaseCoroutineTask
     {
-        private bool _isOver = false;
+        protected bool _isOver = false;
         /// <summary>
-        /// Nothing in this class ever sets _isOver, so the flag stays false unless it is set
-        /// elsewhere.
+        /// A subclass sets _isOver when its work is done; CoroutineDriver then starts the next task.
         /// </summary>
         public bool isOver()
         {
