@@ -25,13 +25,13 @@ namespace VeldaVel.Base.AI
 
 		public override void OnEnter()
 		{
-			this.aiCore.GetOwner().GetStateCtrl().AddState(Game.CharState.enumCharState.CharState_BeAttackFreeze);
+			this.GetOwner().GetStateCtrl().AddState(Game.CharState.enumCharState.CharState_BeAttackFreeze);
 		}
 
 		public override void OnLeave()
 		{
 			// Removing the flag on leave keeps it matched with OnEnter whatever caused the exit.
-			this.aiCore.GetOwner().GetStateCtrl().RemoveState(Game.CharState.enumCharState.CharState_BeAttackFreeze);
+			this.GetOwner().GetStateCtrl().RemoveState(Game.CharState.enumCharState.CharState_BeAttackFreeze);
 		}
 
 		public override void Update()
@@ -41,9 +41,29 @@ namespace VeldaVel.Base.AI
 				this.m_fFreezeTime -= Time.deltaTime;
 				if (this.m_fFreezeTime <= 0f)
 				{
-					this.aiCore.BackToNormal();
+					if (this.aiCore != null)
+					{
+						this.aiCore.BackToNormal();
+					}
+					else
+					{
+						(this.m_aiCore as RoundAICoreControl).Combat_BackToWait();
+					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// RoundAICoreControl.BeAttackFreeze enters this state too, and its core is not an
+		/// AICoreControl, so aiCore is null there.
+		/// </summary>
+		private GameChar GetOwner()
+		{
+			if (this.aiCore != null)
+			{
+				return this.aiCore.GetOwner();
+			}
+			return (this.m_aiCore as RoundAICoreControl).GetOwner();
 		}
 	}
 }

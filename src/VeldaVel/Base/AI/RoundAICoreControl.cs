@@ -230,13 +230,14 @@ namespace VeldaVel.Base.AI
 		/// </summary>
 		public void TraceCurTarget()
 		{
-			ChangeState( AIState.enumAIState.AIState_TraceTarget );
+			// The round AI traces with its own melee state: AIStateTraceTarget reads its core as an
+			// AICoreControl and fails on this one. The melee trace keeps its own timeout, so the cast
+			// below gives null and no timeout is set.
+			ChangeState( AIState.enumAIState.RAIState_MeleeTraceTarget );
 			AIStateTraceTarget a = ( m_aiState as AIStateTraceTarget );
 			if( a == null )
 				return;
 			
-			// Uses the speciality timeout, so a value set earlier through SetTraceTimeOut is not
-			// used here.
 			a.SetTimeOut( GetTraceTimeOut() );
 		}
 
