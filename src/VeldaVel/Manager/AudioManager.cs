@@ -216,6 +216,7 @@ namespace VeldaVel.Manager{
             // play
             src.loop = false;
             src.clip = clip;
+            src.volume = fVolume;
             src.Play ();
             if (_bLog)
                 UnityEngine.Debug.Log(clip.name + " begin play with" + src.ToString());

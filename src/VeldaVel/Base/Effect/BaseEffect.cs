@@ -29,13 +29,13 @@ namespace VeldaVel.Base.Effect
 		/// </summary>
 		protected EffectController  m_ctrlOwner = null;
 		public int iEffectID;
-		public int nTargetLayer;
+		public int nTargetLayer = -1;
 		
 		protected bool _bBinded = false;
 		
 		public bool bUIEffect = false;
 		
-		public float fEffectScale;
+		public float fEffectScale = 1.0f;
 		public UnityEngine.Transform transformParent;
 		
 		/// <summary>
