@@ -49,6 +49,7 @@ namespace VeldaVel.MyCamera
             {
                 return;
             }
+            c.rect = rc;
         }
 
         public Rect GetDrawRect()
@@ -431,8 +432,9 @@ namespace VeldaVel.MyCamera
 			    return;
 		    }
 
-		    // Snaps when the step would overshoot, so the camera lands exactly on the target.
-		    if (fDist >= dist) {
+		    // Snaps when the step would overshoot or the time is up (the speed would turn
+		    // negative after it), so the camera lands exactly on the target.
+		    if (fDist >= dist || _timePast >= _halftime * 2) {
 			    camera.transform.position = _vTarget;
 		    }else {
 			    CameraImpl.SetCameraPosition(camera, camera.transform.position + vd / dist * fDist);
