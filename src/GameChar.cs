@@ -452,8 +452,8 @@ public partial class GameChar : MonoBehaviour {
 				m_isRendered = goRenderIsRendered.AddComponent<IsRendered>();
 			}
 
-			// The full bounds height: bounds 2 units tall give 2.
-			m_modelHeight = m_modelBounds.size.y;
+			// Half the bounds height, not the full height: bounds 2 units tall give 1.
+			m_modelHeight = m_modelBounds.extents.y;
 		}
 
 		//call me if myself

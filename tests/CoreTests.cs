@@ -378,7 +378,7 @@ public class CoreTests : SceneTest
 
         Transform model = c.transform.Find("model");
         c.ChangeModel(model);
-        Assert.Equal(2f, c.modelHeight);
+        Assert.Equal(1f, c.modelHeight);
         Assert.NotNull(model.GetComponent<IsRendered>());
         Transform other = DemoScene.MakeChar("donor", Vector3.zero).transform.Find("model");
         GameObject head = new GameObject("head");
@@ -393,7 +393,7 @@ public class CoreTests : SceneTest
         Assert.Equal(1, calls);
         Assert.False(model);
         Assert.Null(c.GetComponent<CharacterController>());
-        Assert.Equal(3f, c.modelHeight);
+        Assert.Equal(1.5f, c.modelHeight);
         Assert.NotNull(head.GetComponent<IsRendered>());
         Assert.Equal("knight", c.strModelName);
         Assert.Equal("standby", DemoScene.PlayingClip(c));
