@@ -16,10 +16,7 @@ public static class DemoScene
 
     public static MonoMain Build()
     {
-        GameObject ground = new GameObject("ground");
-        ground.transform.position = new Vector3(0, -0.5f, 0);
-        ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
-
+        Ground();
         GameChar player = MakeChar("player", Vector3.zero);
 
         GameObject cam = new GameObject("Main Camera");
@@ -32,6 +29,16 @@ public static class DemoScene
         main.player = player;
         main.monsters = new[] { MakeChar("monster1", new Vector3(-2, 0, 6)), MakeChar("monster2", new Vector3(2, 0, 8)) };
         return main;
+    }
+
+    /// <summary>
+    /// A box 200 by 200 whose top face is the plane y = 0.
+    /// </summary>
+    public static void Ground()
+    {
+        GameObject ground = new GameObject("ground");
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
     }
 
     /// <summary>

@@ -648,7 +648,9 @@ public partial class GameChar : MonoBehaviour {
 		// Broadcast globally after local stop, before the owner is told.
 		GlobalEvents.It.events.dispatchEvent (new HEventWithParams ("OnCharDead", this));
 
-		m_charOwner.OnDead ();
+		if (m_charOwner != null) {
+			m_charOwner.OnDead ();
+		}
 	}
 
 	public void	OnBeAttacked(GameChar charAttacker)

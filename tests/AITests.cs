@@ -266,11 +266,12 @@ public class AITests : SceneTest
         Assert.Null(GameObject.Find("monster"));
     }
 
-    // Job 11: FollowTarget walks the character through its NavMeshAgent to 2 units short of the
-    // target, playing "run" while the agent moves and "standby" once it stops.
+    // Job 11: on the example's ground, FollowTarget walks the character through its NavMeshAgent
+    // to 2 units short of the target, playing "run" while the agent moves and "standby" once it stops.
     [Fact]
     public void AFollowerWalksThroughItsNavMeshAgent()
     {
+        DemoScene.Ground();
         GameChar m = Monster(Vector3.zero);
         m.gameObject.AddComponent<NavMeshAgent>();
         GameChar player = Player(new Vector3(0, 0, 10));

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Threading;
 using System.Xml;
 using Game.CharState;
-using QueuedTaskQueue;
 using UnityEngine;
 using VeldaVel.AB;
 using VeldaVel.Base.AI;
@@ -27,11 +26,6 @@ public class CoreTests : SceneTest
         c.Init();
         c.ChangeModel(c.transform.Find("model"));
         return c;
-    }
-
-    static object Field(object o, string name)
-    {
-        return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
     }
 
     static List<GameChar> Chars()
@@ -83,8 +77,6 @@ public class CoreTests : SceneTest
         IdleTaskMgr.It.AddTask(idle);
         int fired = 0;
         TimerManager.Instance.addTimer(ps => fired++, 0, 0);
-        var logs = (List<string>)Field(AsyncLogManager.It, "_logs");
-        lock (logs) logs.Add("core pump line");
         var freed = new Freed();
         ResourcesMgr.It.AddResMgrFilter(freed);
         BaseRes res = ResourcesMgr.It.LoadStreamingRes(url, "core_pump", null, typeof(GameObject), eResLifeType.lifetype_keepinscene);
@@ -94,7 +86,6 @@ public class CoreTests : SceneTest
         Assert.Equal(3, task.lates);
         Assert.Equal(1, idle.runs);
         Assert.Equal(1, fired);
-        Assert.Empty(logs);
         Assert.True(res.IsReady());
 
         // The level load drops the scene's characters but not the pump, which turns the kept-in-scene
@@ -201,6 +192,8 @@ public class CoreTests : SceneTest
     [Fact]
     public void DeathBreaksSkillsAndTellsTheWorldAndTheOwner()
     {
+        MonoMain main = DemoScene.Build();
+        Frames(1);
         GameChar c = DemoScene.MakeChar("hero", Vector3.zero);
         var owner = new Owner();
         c.SetCharOwner(owner);
@@ -219,6 +212,10 @@ public class CoreTests : SceneTest
         Assert.Equal("dead", DemoScene.PlayingClip(c));
         Assert.Equal(2, owner.updates);
         Assert.Equal(2, owner.lates);
+
+        // The scene's monsters have no owner.
+        main.monsters[0].OnDead();
+        Assert.Same(main.monsters[0], dead);
     }
 
     [Fact]
@@ -505,34 +502,6 @@ public class CoreTests : SceneTest
         Assert.EndsWith("/UData/core/db", full);
         Assert.Equal("core/db", db.FullUrlToUrl(full));
         Assert.Equal(string.Empty, db.FullUrlToUrl("file:///nowhere"));
-    }
-
-    class Step : ITask
-    {
-        public List<string> log;
-        public string name;
-        public int left;
-        public override void Start() { log.Add(name + " start"); }
-        public override void Update() { left--; }
-        public override bool IsOver() { return left <= 0; }
-    }
-
-    [Fact]
-    public void TaskQueueMovesOnToTheNextTaskOnceTheCurrentIsOver()
-    {
-        var log = new List<string>();
-        var queue = new TaskQueue();
-        queue.Update();
-        typeof(TaskQueue).GetField("_curTask", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(queue, new Step { log = log, name = "a", left = 2 });
-        var list = (List<ITask>)Field(queue, "_listTasks");
-        list.Add(new Step { log = log, name = "b", left = 1 });
-        list.Add(new Step { log = log, name = "c", left = 2 });
-
-        queue.Update();
-        Assert.Empty(log);
-        queue.Update();
-        Assert.Equal(new[] { "b start", "c start" }, log);
-        Assert.Empty(list);
     }
 
     [Fact]

@@ -79,8 +79,8 @@ namespace UnityEngine
     public static class Physics
     {
         /// <summary>
-        /// The nearest box collider of the scene that the ray enters within maxDistance; a ray that
-        /// starts inside a box hits it at distance 0.
+        /// The nearest box collider of the scene that the ray enters within maxDistance; a box that
+        /// holds the ray's origin, inside or on its surface, is not reported.
         /// </summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -160,7 +160,7 @@ namespace UnityEngine
             if (enter > exit || exit < 0)
                 return false;
             if (enter <= 0)
-                return true;
+                return false;
 
             distance = (float)enter;
             float[] p = { (float)(o[0] + d[0] * enter), (float)(o[1] + d[1] * enter), (float)(o[2] + d[2] * enter) };
