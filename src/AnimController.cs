@@ -209,7 +209,6 @@ public class AnimController
         }
 
         string strAnimName;
-        // Running has no case of its own, so it plays the idle clip through default.
         switch (state)
         {
             case enumStateAnim.StateAnim_Idle:
@@ -220,6 +219,7 @@ public class AnimController
                 strAnimName = "ready";
                 break;
 
+            case enumStateAnim.StateAnim_Running:
             case enumStateAnim.StateAnim_Walking:
                 strAnimName = "run";
                 break;
@@ -254,11 +254,13 @@ public class AnimController
     public void PlayAnim(string strAnim, float fTime = 0)
     {
         // Resetting to None makes the next UpdateAnim, after the one-shot ends, play the state
-        // clip again, since GetStateAnim never returns None.
+        // clip again, since GetStateAnim never returns None; forgetting the last state clip lets a
+        // loop action play again too.
         this._controller.PlayAnim(strAnim, fTime);
 
         // 强制更新一次状态动作
         this._stateAction = enumStateAnim.StateAnim_None;
+        this._oldStateAction = null;
     }
 
     public void SAnimCall_PlayAnim(string anim, float fTime)
@@ -267,6 +269,7 @@ public class AnimController
 
         // 强制更新一次状态动作
         _stateAction = enumStateAnim.StateAnim_None;
+        _oldStateAction = null;
     }
 
 

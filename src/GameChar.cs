@@ -637,7 +637,9 @@ public partial class GameChar : MonoBehaviour {
 		m_ctrlSkill.OnDead ();
 
 		//stop ai
-		m_ctrlCore.OnDead ();
+		if (m_ctrlCore != null) {
+			m_ctrlCore.OnDead ();
+		}
 
 		m_ctrlMove.Stop ();
 
@@ -655,6 +657,10 @@ public partial class GameChar : MonoBehaviour {
 
 	public void	OnBeAttacked(GameChar charAttacker)
 	{
+		// Without a core there is nothing to react or freeze, as in Update.
+		if (m_ctrlCore == null) {
+			return;
+		}
 		m_ctrlCore.OnBeAttacked (charAttacker);
 		// Every hit freezes for 0.5 seconds, after the core has reacted to the attacker.
 		m_ctrlCore.BeAttackFreeze (0.5f);

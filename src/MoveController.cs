@@ -222,7 +222,8 @@ public class MoveController
 		//是否这一帧可以达到
 		bool bEndFlag = false ;
 		
-		Vector3 vDir = v / fLen;
+		// A target right under the character gives no direction.
+		Vector3 vDir = fLen > 0 ? v / fLen : Vector3.zero;
 		// Arrives when the remaining distance fits in this frame's step. bEndFlag is set only
 		// after the last queued target.
 		if (fLen <= fTempSpeed )

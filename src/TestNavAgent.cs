@@ -11,12 +11,12 @@ public class TestNavAgent : MonoBehaviour {
 	void Update () {
 		if( Input.GetMouseButtonDown(0) )
 		{
-			Vector3 endpoint = GetClickPosition();
+			Vector3? endpoint = GetClickPosition();
 			
 			UnityEngine.NavMeshAgent agent = GetComponent<UnityEngine.NavMeshAgent>() as NavMeshAgent;
 			
-			if( agent != null )
-				agent.SetDestination(endpoint );
+			if( agent != null && endpoint != null )
+				agent.SetDestination(endpoint.Value );
 		}
 	}
 	
@@ -27,22 +27,20 @@ public class TestNavAgent : MonoBehaviour {
 		return Camera.main.ScreenPointToRay(mousepos);
 	}
 
-	Vector3 GetClickPosition()
+	Vector3? GetClickPosition()
 	{
 		Ray ray = BuildRayFromMouse();
 		
 		RaycastHit hitInfo;
 	
-		// The ray reaches only 10 units; a miss returns the zero vector, which is still passed to
-		// SetDestination.
+		// The ray reaches only 10 units; a miss returns null, and the agent keeps its destination.
 		if( Physics.Raycast(ray, out hitInfo, 10 ))
 		{
 			Vector3 pos = hitInfo.point;
 			return pos;
 		}				
 		
-		Vector3 pos2 = default(Vector3);
-		return pos2;
+		return null;
 	}
 
 }

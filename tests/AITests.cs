@@ -165,6 +165,10 @@ public class AITests : SceneTest
         Sec(2.5f);
         Assert.False(Moving(m));
         Assert.Equal("standby", Clip(m));
+
+        // With the target gone the watch ends, and the monster wanders again.
+        Object.Destroy(player.gameObject);
+        Assert.True(Until(() => Moving(m), 11));
     }
 
     // Job 11: a watch that never rolls a trace traces after 10 s; the trace times out after
@@ -173,7 +177,7 @@ public class AITests : SceneTest
     public void ATraceTimesOutBackToWatching()
     {
         GameChar m = Monster(Vector3.zero);
-        Player(new Vector3(0, 0, 20));
+        GameChar player = Player(new Vector3(0, 0, 20));
         Spec(m).WatchToWalkAround = 0;
         Spec(m).WatchToTraceFactor = 0;
 
@@ -187,6 +191,14 @@ public class AITests : SceneTest
         Sec(2f);
         Assert.False(Moving(m));
         Assert.Equal(z, m.transform.position.z);
+
+        // With the trace as its own combat state, the chase goes on after the timeout.
+        GameChar t = Monster(new Vector3(10, 0, 0));
+        Core(t).SetCombatState(AIState.enumAIState.AIState_TraceTarget);
+        Core(t).AttackTarget(player.gameObject);
+        Core(t).TraceCurTarget();
+        Sec(2.5f);
+        Assert.True(Moving(t));
     }
 
     // Job 11: in range the attack waits for the prepare time (it faces the target when it
@@ -326,6 +338,23 @@ public class AITests : SceneTest
         Assert.True(Until(() => Moving(c), 10));
         Frames(1);
         Assert.Equal("run", Clip(c));
+
+        // With its target gone the wait takes no sidestep, and nothing throws.
+        GameChar lone = Round(new Vector3(0, 0, 10), Player(new Vector3(3, 0, 10)));
+        Object.Destroy(RCore(lone).GetAttackTarget().gameObject);
+        System.IO.TextWriter stdout = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            Sec(10f);
+        }
+        finally
+        {
+            System.Console.SetOut(stdout);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.False(Moving(lone));
     }
 
     // Job 12: do-action waits for the action clip to end, then enters the combat state.

@@ -208,10 +208,10 @@ public class CameraTests : SceneTest, IDisposable
         Frames(60);
         Near(new Vector3(0, 0, 3), c.transform.position);
 
-        // Near the top of the screen the ground lies past the ray's reach: the agent goes to zero.
+        // Near the top of the screen the ground lies past the ray's reach: the agent stays.
         Input.mousePosition = new Vector3(400, 420, 0);
         Input.PressMouseButton(0);
         Frames(60);
-        Near(Vector3.zero, c.transform.position);
+        Near(new Vector3(0, 0, 3), c.transform.position);
     }
 }

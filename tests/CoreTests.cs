@@ -216,6 +216,12 @@ public class CoreTests : SceneTest
         // The scene's monsters have no owner.
         main.monsters[0].OnDead();
         Assert.Same(main.monsters[0], dead);
+
+        // A character with no core yet can be hit and killed.
+        GameChar bare = Char("bare", new Vector3(5, 0, 0));
+        bare.OnBeAttacked(c);
+        bare.OnDead();
+        Assert.Same(bare, dead);
     }
 
     [Fact]
@@ -246,6 +252,12 @@ public class CoreTests : SceneTest
         Frames(1);
         Assert.Equal(new[] { "init", "skill " }, owner.log);
         Assert.False(skills.IsDoingSkill());
+
+        // Adding a state already held does not enter it again.
+        skills.AddSkill(new VeldaVel.Skill.Skill());
+        c.GetStateCtrl().AddState(enumCharState.CharState_BeAttackFreeze);
+        Frames(1);
+        Assert.Equal(new[] { "init", "skill ", "skill " }, owner.log);
     }
 
     [Fact]

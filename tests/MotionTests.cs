@@ -179,6 +179,10 @@ public class MotionTests : SceneTest
         c.GetAnimCtrl().SetLoopStateAnim("idle");
         Frames(2);
         Assert.Equal("idle", DemoScene.PlayingClip(c));
+        // A one-shot over the loop action gives way to it again.
+        c.GetAnimCtrl().PlayAnim("attack1", 0.5f);
+        Frames(20);
+        Assert.Equal("idle", DemoScene.PlayingClip(c));
         c.GetAnimCtrl().SetLoopStateAnim("");
         Frames(2);
         Assert.Equal("standby", DemoScene.PlayingClip(c));
@@ -343,6 +347,28 @@ public class MotionTests : SceneTest
         Assert.Equal(1, r.pings);
         Assert.Equal("a,b", r.args);
         Assert.Equal(0.25f, scale);
+    }
+
+    [Fact]
+    public void ALoopedConfigFiresEachPassEvenAfterAOneShotOfItAndOnceWithoutATotalTime()
+    {
+        WriteData("Data/AnimCfg/models/model/motion_loop.xml",
+            "<root totaltime=\"0.5\"><frame time=\"0.1\"><sendmessage objectName=\"loopReceiver\" funcName=\"Ping\"/></frame></root>");
+        WriteData("Data/AnimCfg/models/model/motion_endless.xml",
+            "<root><frame time=\"0\"><sendmessage objectName=\"endlessReceiver\" funcName=\"Ping\"/></frame></root>");
+        Receiver looped = new GameObject("loopReceiver").AddComponent<Receiver>();
+        Receiver endless = new GameObject("endlessReceiver").AddComponent<Receiver>();
+        GameChar c = Hero(Vector3.zero);
+        Frames(1);
+
+        c.GetAnimCtrl().PlayAnim("motion_loop");
+        c.GetAnimCtrl().SetLoopStateAnim("motion_loop");
+        Frames(45);
+        Assert.Equal(3, looped.pings);
+
+        c.GetAnimCtrl().SetLoopStateAnim("motion_endless");
+        Frames(10);
+        Assert.Equal(1, endless.pings);
     }
 
     [Fact]

@@ -27,12 +27,13 @@ namespace Game.CharState
         public void AddState(Game.CharState.enumCharState state)
         {
 			int iIndex = (int)(state);
+            bool bWasInState = m_states[iIndex].IsInState();
 
             // Counted, so a state holds until every add has a matching remove.
             m_states[iIndex].AddRef();
 
             // 第一次进入状态
-            if (m_states[iIndex].IsInState())
+            if (!bWasInState && m_states[iIndex].IsInState())
             {
                 OnEnterState(state);
             }

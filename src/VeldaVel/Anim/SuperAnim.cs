@@ -38,11 +38,11 @@ namespace VeldaVel.Anim
 
 		public void Start(SAnimConfig config, bool bLoop = false)
 		{
-			// Starting the same config with looping already requested leaves it running, so state
-			// animations called every tick do not restart it. Non-looping calls always restart.
+			// Starting the same config looping while it already loops leaves it running, so state
+			// animations called every tick do not restart it. Other calls always restart.
 			if (config == this._config)
 			{
-				if (bLoop)
+				if (bLoop && this._bLoop)
 				{
 					return;
 				}
@@ -77,9 +77,8 @@ namespace VeldaVel.Anim
 			if (this._bLoop)
 			{
 				// Wraps over-long steps. Example: total 2, time 4.5 leaves 0.5 after two passes.
-				// The cursor resets so the frames fire again. A zero total time would never exit
-				// this loop.
-				while (this._fTime > this._config.fTotalTime)
+				// The cursor resets so the frames fire again. A zero total time is not wrapped.
+				while (this._config.fTotalTime > 0f && this._fTime > this._config.fTotalTime)
 				{
 					this._fTime -= this._config.fTotalTime;
 					this._nCursorEvent = 0;

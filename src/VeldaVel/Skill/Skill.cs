@@ -102,11 +102,12 @@ namespace VeldaVel.Skill
 
         /// <summary>
         /// Breaks first so pending actions get OnBreak and go back to the pool before the owner and
-        /// targets are dropped.
+        /// targets are dropped. The clock starts over for a pooled reuse.
         /// </summary>
         public void Cleanup()
         {
             BreakSkill();
+            m_fTimePassed = 0;
             m_char = null;
             m_cCastTarget = null;
             m_listTargets.Clear();

@@ -44,7 +44,7 @@ namespace VeldaVel.Base.AI
 			{
 				return;
 			}
-			// -1 means no timeout. Zero is stored after it fires, which keeps it from firing
+			// -1 means no timeout. It is stored after the timeout fires, which keeps it from firing
 			// again.
 			if (-1f != this.m_fTimeOut)
 			{
@@ -55,7 +55,7 @@ namespace VeldaVel.Base.AI
 					// The combat state is usually this same state, and ChangeState then ignores
 					// it.
 					this.aiCore.AttackCurTarget();
-					this.m_fTimeOut = 0f;
+					this.m_fTimeOut = -1f;
 					return;
 				}
 			}

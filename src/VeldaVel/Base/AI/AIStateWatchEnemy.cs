@@ -43,9 +43,14 @@ namespace VeldaVel.Base.AI
 
 		public override void Update()
 		{
-			// Throws if there is no attack target; this state assumes one was chosen before it was
-			// entered.
-			Vector3 vTarget = aiCore.GetAttackTarget().transform.position;
+			// A target that is gone, destroyed or never chosen, sends the AI back to idle.
+			GameChar attackTarget = aiCore.GetAttackTarget();
+			if( !attackTarget )
+			{
+				m_aiCore.ChangeState( aiCore.GetIdleState() );
+				return;
+			}
+			Vector3 vTarget = attackTarget.transform.position;
 			Turn.TurnUpdate( aiCore.GetOwner(), vTarget );
 
 			m_fWatchEnemyDelay -= Time.deltaTime;

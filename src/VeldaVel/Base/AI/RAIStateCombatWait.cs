@@ -65,6 +65,10 @@ namespace VeldaVel.Base.AI
 		/// </summary>
 		void MoveAround()
 		{
+			// No sidestep around a target that is gone.
+			if( aiCore.GetAttackTarget() == null )
+				return;
+
 			float fForwardAngle = Game.GameCharCfg.GetEnemyForwardAngel();
 
 			//目前的方向
