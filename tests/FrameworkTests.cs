@@ -1,13 +1,16 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
 using VeldaVel.AB;
+using VeldaVel.Anim;
 using VeldaVel.Events;
 using VeldaVel.Log;
 using VeldaVel.Manager;
 using VeldaVel.Res;
 using VeldaVel.Struct;
+using VeldaVel.TEvent;
 using Xunit;
 
 public class FrameworkTests : SceneTest
@@ -76,5 +79,28 @@ public class FrameworkTests : SceneTest
         Assert.Equal("file://" + (DataPath + "/UData/effects/fire").Replace(" ", "%20"), url);
         Assert.Equal("fire", Singleton<SAssetBundleMgr>.It.GetNameFromPath("effects/fire"));
         Assert.Equal("effects/fire", Singleton<ABUrlDB>.It.FullUrlToUrl(url));
+    }
+
+    [Fact]
+    public void AnimConfigNumbersReadWithADotUnderACommaDecimalLocale()
+    {
+        WriteData("Data/AnimCfg/models/model/fw_locale.xml",
+            "<root totaltime=\"1.5\"><frame time=\"0.25\"><scharcameralookat dist=\"2.5\" offset=\"0.5,1.25,-2\"/></frame></root>");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            SAnimConfig cfg = Singleton<SAnimConfigFactory>.It.GetSAnim("models/model/fw_locale");
+
+            Assert.Equal(1.5f, cfg.fTotalTime);
+            Assert.Equal(0.25f, cfg.frames[0].fTime);
+            var look = (TEventSCharCameraLookAt)cfg.frames[0].events[0];
+            Assert.Equal(2.5f, look.fDist);
+            Assert.Equal(new Vector3(0.5f, 1.25f, -2), look.vOffset);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

@@ -136,6 +136,7 @@ public class ResourceTests : SceneTest
 
     // Job 15: with bCreatePrefabEffect the effect comes from Resources Prefab/effect/<name>; without
     // a "once" clip it ends after its life, or after 5 s when no life is given or the clip is missing.
+    // A missing prefab is skipped without an error.
     [Fact]
     public void PrefabEffectsEndAfterTheirLifeOrFiveSeconds()
     {
@@ -152,13 +153,25 @@ public class ResourceTests : SceneTest
             ctrl.PlayOnceEffect("rtPlain", hand, 2f);
             ctrl.PlayOnceEffect("rtPlain", hand);
             ctrl.PlayOnceEffect("rtNoOnce", hand, 2f);
+            ctrl.PlayOnceEffect("rtAbsent", hand, 2f);
         }
         finally
         {
             Singleton<EffectManager>.It.bCreatePrefabEffect = false;
         }
 
-        Frames(3);
+        var log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            Frames(3);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.DoesNotContain("[Error]", log.ToString());
         Assert.Equal(2, Effects("rtPlain").Count);
         Near(hand.position, Effects("rtNoOnce").Single().transform.position);
         Frames(70);
@@ -205,7 +218,8 @@ public class ResourceTests : SceneTest
         Assert.False(aim);
     }
 
-    // Job 15: a line effect from a bone to a target, stretched between them, ended after its life.
+    // Job 15: a line effect from a bone to a target, on its given layer, stretched between them,
+    // ended after its life.
     [Fact]
     public void ALineEffectStretchesBetweenItsEnds()
     {
@@ -215,10 +229,11 @@ public class ResourceTests : SceneTest
         Transform end = new GameObject("end").transform;
         end.position = hand.position + new Vector3(0, 0, 4);
 
-        c.GetEffectCtrl().PlayLineEffect("rtRay", "hand", end, 1f);
+        c.GetEffectCtrl().PlayLineEffect("rtRay", "hand", end, 1f, 3);
         Frames(3);
 
         GameObject fx = Effects("rtRay").Single();
+        Assert.Equal(3, fx.layer);
         Near(hand.position, fx.transform.position);
         Near(Vector3.forward, fx.transform.rotation * Vector3.forward);
         Near(new Vector3(1, 1, 4), fx.transform.localScale);
@@ -268,7 +283,8 @@ public class ResourceTests : SceneTest
     }
 
     // Job 16: a bundle under UData loads over file://; two requests share one load and a later one
-    // is served from the cache, even with the file gone.
+    // is served from the cache, even with the file gone. A request for the name as another type
+    // gets no object of the first type.
     [Fact]
     public void ABundleLoadsOnceForAllItsRequestsAndStaysCached()
     {
@@ -276,8 +292,11 @@ public class ResourceTests : SceneTest
         Pump();
         Got a = Load(ResCategoryMgr.It.model, "rt/cube");
         Got b = Load(ResCategoryMgr.It.model, "rt/cube");
+        Got sound = new Got();
+        Singleton<SAssetBundleMgr>.It.LoadRes(ResCategoryMgr.It.model, "rt/cube", sound, typeof(AudioClip));
         Frames(3);
 
+        Assert.Null(sound.objs.Single());
         Assert.Equal("cube", a.objs.Single().name);
         Assert.Same(a.objs[0], b.objs.Single());
         Assert.Same(a.res, b.res);

@@ -37,6 +37,14 @@ namespace UnityEngine
     {
         public Mesh mesh = new Mesh();
 
+        /// <summary>
+        /// The mesh itself: the stand-in never copies a mesh, so it is the same one as mesh.
+        /// </summary>
+        public Mesh sharedMesh
+        {
+            get { return mesh; }
+        }
+
         internal override void CopyFrom(Component original)
         {
             mesh = ((MeshFilter)original).mesh;

@@ -151,6 +151,7 @@ namespace VeldaVel.AB
 
         void OnWWWFailed()
         {
+            _www.Dispose();
             _www = null;
             AddPendingToError();
         }
@@ -217,13 +218,13 @@ namespace VeldaVel.AB
         }
 
         /// <summary>
-        /// Requests for the same name share one PendingReq; the bScene and type of the first
-        /// request are kept for all later ones.
+        /// Requests for the same name and type share one PendingReq; the bScene of the first
+        /// request is kept for all later ones.
         /// </summary>
         void AddToPending(string strName, ResNotify callback, bool bScene, System.Type type)
         {
             PendingReq req;
-            if ( ! Pending_TryGetValue( strName, out req) )
+            if ( ! Pending_TryGetValue( strName, type, out req) )
             {
                 req = new PendingReq();
                 req.strName = strName;
@@ -326,7 +327,13 @@ namespace VeldaVel.AB
             }
             _bPendingWWW = false;
 
-            LoadURL();
+            // As in Load, a WWW that cannot be created gives its slot back; the requests queued
+            // meanwhile get their error.
+            if ( ! LoadURL() )
+            {
+                ABMgr.It.FreeWWWLoader();
+                AddPendingToError();
+            }
         }
 
         void UpdateLoading()
@@ -427,11 +434,11 @@ namespace VeldaVel.AB
             return false;
         }
 
-        bool Pending_TryGetValue(string strName, out PendingReq req)
+        bool Pending_TryGetValue(string strName, System.Type type, out PendingReq req)
         {
             for (int i = 0; i < _pendings.Count; i++)
             {
-                if (strName == _pendings[i].strName)
+                if (strName == _pendings[i].strName && type == _pendings[i].type)
                 {
                     req = _pendings[i];
                     return true;
@@ -521,7 +528,8 @@ namespace VeldaVel.AB
                 return;
             }
             // 2.正在加载的情况 - 释放掉WWW
-            if (!_bDone)
+            // A bundle still waiting for a slot (or queued for reload) holds none to give back.
+            if (!_bDone && !_bPendingWWW)
             {
                 ABMgr.It.FreeWWWLoader();
             }

@@ -71,12 +71,14 @@ namespace VeldaVel.AB
                     if (_req == null)
                     {
                         _bError = true;
+                        _bDone = true;
                     }
                 }
             }
             catch (System.Exception ex)
             {
                 _bError = true;
+                _bDone = true;
                 Debug.LogError(ex);
             }
         }
@@ -154,14 +156,14 @@ namespace VeldaVel.AB
         }
 
         /// <summary>
-        /// A name mismatch is logged unless the request was for a plain Object or the result is a
-        /// Shader; on Windows the wrong object is also discarded.
+        /// A name mismatch is logged unless the request was for a plain Object (or gave no type) or
+        /// the result is a Shader; on Windows the wrong object is also discarded.
         /// </summary>
         void CheckAssetLoad()
         {
             if (_asset != null)
             {
-                if (_asset.name != _name && _type != typeof(UnityEngine.Object) && _asset.GetType() != typeof(UnityEngine.Shader))
+                if (_asset.name != _name && _type != null && _type != typeof(UnityEngine.Object) && _asset.GetType() != typeof(UnityEngine.Shader))
                 {
                     Log.Log.Error.PrintError(" AB load ret object name missmatch! req:{0} != real:{1} type req:{2}---real:{3}",
                         _name, _asset.name, _type.ToString(), _asset.GetType().ToString());

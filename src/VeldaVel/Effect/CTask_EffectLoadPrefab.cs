@@ -29,12 +29,14 @@ namespace VeldaVel.Effect
             }
 
             var go = ResourcesMgr.It.LoadLocalPrefab(_path, eResLifeType.lifetype_delay) as GameObject;
-            var instance = Object.Instantiate(go) as GameObject;
             var eff = _effect as BaseObjectEffect;
-            if (eff == null)
+            // A prefab that failed to load, or an effect that holds no object, is skipped before an
+            // instance is made, so none is left in the scene without an owner.
+            if (go == null || eff == null)
             {
                 return;
             }
+            var instance = Object.Instantiate(go) as GameObject;
             eff.effect = instance;
             eff.Bind();
         }

@@ -49,7 +49,7 @@ namespace VeldaVel.Sound
         }
         /// <summary>
         /// Passes the clip even when loading failed or the object is not an AudioClip, so the
-        /// manager receives null. Any exception is swallowed.
+        /// manager receives null. Any exception is logged and goes no further.
         /// </summary>
         public override void OnResNotify(UnityEngine.Object objLoaded)
         {
@@ -62,9 +62,9 @@ namespace VeldaVel.Sound
                 }
                 AudioManager.It.taskPlayOnce(_idSound, clip, _fVolume, _tranParent);
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
-
+                Debug.LogException(e);
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using System.Collections.Generic;
@@ -235,8 +236,9 @@ namespace VeldaVel.Util
 	    {
 		    try
 		    {
-			    // Any failed conversion returns defValue instead of throwing.
-			    return (T)Convert.ChangeType(content, typeof(T));
+			    // Any failed conversion returns defValue instead of throwing. Numbers are read
+			    // with a dot whatever the machine's locale, as the config files write them.
+			    return (T)Convert.ChangeType(content, typeof(T), CultureInfo.InvariantCulture);
 		    }
 		    catch (Exception )
 		    {
@@ -256,7 +258,7 @@ namespace VeldaVel.Util
 			    return vDef;
 		    }
 		    
-            return new Vector3(Convert.ToSingle(subs[0]), Convert.ToSingle(subs[1]), Convert.ToSingle(subs[2]));
+            return new Vector3(Convert.ToSingle(subs[0], CultureInfo.InvariantCulture), Convert.ToSingle(subs[1], CultureInfo.InvariantCulture), Convert.ToSingle(subs[2], CultureInfo.InvariantCulture));
 	    }
 	    
 	    //读取一个属性

@@ -335,6 +335,11 @@ namespace VeldaVel.Base.Effect
             l.InitEffect(this, AllocEffectID());
             l.effect = null;
             SetEffectLayer(l);
+            // An explicit target layer is kept over the inherited one.
+            if (nTargetLayer != -1)
+            {
+                l.nTargetLayer = nTargetLayer;
+            }
             l.SetLifeTime(fLife);
 
             m_listOnce.Add(l);

@@ -53,7 +53,7 @@ namespace VeldaVel.Base.Effect
                 var mfChild = mrChild.GetComponent<MeshFilter>();
                 if (mfChild != null)
                 {
-                    var mb = mfChild.mesh.bounds;
+                    var mb = mfChild.sharedMesh.bounds;
                     var bMin = mb.min;
                     var bMax = mb.max;
                     bMin = mfChild.transform.localToWorldMatrix.MultiplyPoint(bMin);
