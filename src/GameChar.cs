@@ -441,7 +441,7 @@ public partial class GameChar : MonoBehaviour {
 
 					MeshFilter mf = renderIt.GetComponent<MeshFilter>();
 					if(mf != null){
-						m_modelBounds = mf.mesh.bounds;	
+						m_modelBounds = mf.sharedMesh.bounds;	
 					}
 				}
 			}
