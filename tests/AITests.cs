@@ -342,18 +342,7 @@ public class AITests : SceneTest
         // With its target gone the wait takes no sidestep, and nothing throws.
         GameChar lone = Round(new Vector3(0, 0, 10), Player(new Vector3(3, 0, 10)));
         Object.Destroy(RCore(lone).GetAttackTarget().gameObject);
-        System.IO.TextWriter stdout = System.Console.Out;
-        var log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        try
-        {
-            Sec(10f);
-        }
-        finally
-        {
-            System.Console.SetOut(stdout);
-        }
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", LoggedFrames(300));
         Assert.False(Moving(lone));
     }
 

@@ -160,18 +160,7 @@ public class ResourceTests : SceneTest
             Singleton<EffectManager>.It.bCreatePrefabEffect = false;
         }
 
-        var log = new StringWriter();
-        TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try
-        {
-            Frames(3);
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        Assert.DoesNotContain("[Error]", log.ToString());
+        Assert.DoesNotContain("[Error]", LoggedFrames(3));
         Assert.Equal(2, Effects("rtPlain").Count);
         Near(hand.position, Effects("rtNoOnce").Single().transform.position);
         Frames(70);

@@ -30,6 +30,25 @@ public abstract class SceneTest
     }
 
     /// <summary>
+    /// Plays the frames and gives what they logged: the stand-in's log goes to standard output.
+    /// </summary>
+    protected static string LoggedFrames(int count)
+    {
+        TextWriter stdout = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            Frames(count);
+        }
+        finally
+        {
+            System.Console.SetOut(stdout);
+        }
+        return log.ToString();
+    }
+
+    /// <summary>
     /// A file under UData, where the framework reads its data.
     /// </summary>
     protected static string WriteData(string relativePath, string content)
