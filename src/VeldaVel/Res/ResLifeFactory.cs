@@ -34,7 +34,7 @@ namespace VeldaVel.Res
                 case eResLifeType.lifetype_keepinscene:
                     return new ResLifeKeepInScene(res);
                 case eResLifeType.lifetype_unloadASA:
-                    return new ResLifelifetype_unloadASA(res);
+                    return new ResLifeUnloadASA(res);
                 case eResLifeType.lifetype_torelease:
                     return new ResLifeToRelease(res);
                 default:

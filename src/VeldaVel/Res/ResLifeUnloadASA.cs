@@ -2,14 +2,14 @@ using UnityEngine;
 
 namespace VeldaVel.Res
 {
-    public class ResLifelifetype_unloadASA : BaseResLife
+    public class ResLifeUnloadASA : BaseResLife
     {
         //经历时间
         const float fToRelease = 8f;
         private float _fToExpired;
         private bool _bTriggled = false;
 
-        public ResLifelifetype_unloadASA(BaseRes res) : base(res)
+        public ResLifeUnloadASA(BaseRes res) : base(res)
         {
         }
 
