@@ -81,7 +81,7 @@ namespace VeldaVel.Anim
             // ClampForever holds the last pose after the clip ends; Update only counts down the
             // one-shot time.
             animState.wrapMode = WrapMode.ClampForever;
-            float fCrossFadeTime = 0.3f;
+            float fCrossFadeTime = AnimController.DEFAULT_ANIM_FADETIME;
             // Short clips use a shorter fade: a life of 0.5 s gives a 0.15 s crossfade, otherwise
             // 0.3 s.
             if (_fOnceAnimLife < 1f)
@@ -130,7 +130,7 @@ namespace VeldaVel.Anim
 
             animState.wrapMode = WrapMode.Loop;
 
-            _animation.CrossFade(anim, 0.3f);
+            _animation.CrossFade(anim, AnimController.DEFAULT_ANIM_FADETIME);
             _curState = animState;
 
             _animStateOnce = null;

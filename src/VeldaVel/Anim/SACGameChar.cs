@@ -41,11 +41,11 @@ namespace VeldaVel.Anim
 
         public void Char_CameraAlign(string camera, string bone)
         {
-            var o = _char.GetModel();
-            if ( o == null )
+            var model = _char.GetModel();
+            if ( model == null )
                 return;
 
-            Singleton<SceneController>.It.Camera_Align(camera, o);
+            Singleton<SceneController>.It.Camera_Align(camera, model);
         }
 
         public void Object_SendMessage(string objectName, string funcName)

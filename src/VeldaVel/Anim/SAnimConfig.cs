@@ -59,20 +59,18 @@ namespace VeldaVel.Anim
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
             // No resolver, so external entities and DTDs in the config are not fetched.
             doc.XmlResolver = null;
-            System.Xml.XmlNode root = null;
             doc.LoadXml(content);
-            root = doc.SelectSingleNode("root");
+            System.Xml.XmlNode root = doc.SelectSingleNode("root");
             // A missing totaltime attribute gives 0.
-            fTotalTime = (float) Xml.GetAttribute( root, "totaltime", 0f);
+            fTotalTime = Xml.GetAttribute( root, "totaltime", 0f);
 
-            System.Xml.XmlNode node = root;
-            for (int i = 0; i < node.ChildNodes.Count; i++)
+            for (int i = 0; i < root.ChildNodes.Count; i++)
             {
                 // Only children named frame are read; any other node is skipped.
-                if( node.ChildNodes[i].Name == "frame")
+                if( root.ChildNodes[i].Name == "frame")
                 {
                     SAnimFrame frame = new SAnimFrame();
-                    frame.LoadFromXml(node.ChildNodes[i]);
+                    frame.LoadFromXml(root.ChildNodes[i]);
                     frames.Add(frame);
                 }
             }

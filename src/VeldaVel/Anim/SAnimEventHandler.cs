@@ -44,47 +44,38 @@ namespace VeldaVel.Anim
 		/// </summary>
 		private void OnEvent_PlayAnim(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventPlayAnim tEventPlayAnim;
-			superAnim = (arg as SuperAnim);
-			tEventPlayAnim = ((eve as VeldaVel.TEvent.TEventPlayAnim) as VeldaVel.TEvent.TEventPlayAnim);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventPlayAnim tEventPlayAnim = eve as VeldaVel.TEvent.TEventPlayAnim;
 			if (superAnim == null || tEventPlayAnim == null)
 			{
 				return;
 			}
-			object obj = superAnim.GetCon();
 			// The "as" cast yields null when the controller is not a SACGameChar, and the next
 			// call would then throw a NullReferenceException.
-			SACGameChar sACGameChar = (SACGameChar)(obj as SACGameChar);
-			sACGameChar.Char_PlayAnim(tEventPlayAnim.anim, tEventPlayAnim.fTime);
+			SACGameChar sacGameChar = superAnim.GetCon() as SACGameChar;
+			sacGameChar.Char_PlayAnim(tEventPlayAnim.anim, tEventPlayAnim.fTime);
 		}
 
 		private void OnEvent_PlayEffect(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventPlayEffect tEventPlayEffect;
-			superAnim = (arg as SuperAnim);
-			tEventPlayEffect = ((eve as VeldaVel.TEvent.TEventPlayEffect) as VeldaVel.TEvent.TEventPlayEffect);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventPlayEffect tEventPlayEffect = eve as VeldaVel.TEvent.TEventPlayEffect;
 			if (superAnim == null || tEventPlayEffect == null)
 			{
 				return;
 			}
-			object obj = superAnim.GetCon();
-			SACGameChar sACGameChar = (SACGameChar)(obj as SACGameChar);
-			sACGameChar.Char_PlayEffect(tEventPlayEffect.effect, tEventPlayEffect.bone);
+			SACGameChar sacGameChar = superAnim.GetCon() as SACGameChar;
+			sacGameChar.Char_PlayEffect(tEventPlayEffect.effect, tEventPlayEffect.bone);
 		}
 
 		private void OnEvent_ChangeCamera(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventChangeCamera tEventChangeCamera;
-			superAnim = (arg as SuperAnim);
-			tEventChangeCamera = ((eve as VeldaVel.TEvent.TEventChangeCamera) as VeldaVel.TEvent.TEventChangeCamera);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventChangeCamera tEventChangeCamera = eve as VeldaVel.TEvent.TEventChangeCamera;
 			if (superAnim == null || tEventChangeCamera == null)
 			{
 				return;
 			}
-			object con = superAnim.GetCon();
 			// The camera change goes to the global camera manager, so it does not depend on which
 			// character's animation fired it.
 			VeldaVel.Struct.Singleton<VeldaVel.MyCamera.CameraMgr>.It.ChangeCamera(tEventChangeCamera.camera, tEventChangeCamera.mode);
@@ -92,77 +83,62 @@ namespace VeldaVel.Anim
 
 		private void OnEvent_CameraAlign(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventCCameraAlign tEventCCameraAlign;
-			superAnim = (arg as SuperAnim);
-			tEventCCameraAlign = ((eve as VeldaVel.TEvent.TEventCCameraAlign) as VeldaVel.TEvent.TEventCCameraAlign);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventCCameraAlign tEventCCameraAlign = eve as VeldaVel.TEvent.TEventCCameraAlign;
 			if (superAnim == null || tEventCCameraAlign == null)
 			{
 				return;
 			}
-			object obj = superAnim.GetCon();
-			SACGameChar sACGameChar = (SACGameChar)(obj as SACGameChar);
-			sACGameChar.Char_CameraAlign(tEventCCameraAlign.camera, tEventCCameraAlign.align);
+			SACGameChar sacGameChar = superAnim.GetCon() as SACGameChar;
+			sacGameChar.Char_CameraAlign(tEventCCameraAlign.camera, tEventCCameraAlign.align);
 		}
 
 		private void OnEvent_PlaySound(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventPlaySound tEventPlaySound;
-			superAnim = (arg as SuperAnim);
-			tEventPlaySound = ((eve as VeldaVel.TEvent.TEventPlaySound) as VeldaVel.TEvent.TEventPlaySound);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventPlaySound tEventPlaySound = eve as VeldaVel.TEvent.TEventPlaySound;
 			if (superAnim == null || tEventPlaySound == null)
 			{
 				return;
 			}
-			object obj = superAnim.GetCon();
-			SACGameChar sACGameChar = (SACGameChar)(obj as SACGameChar);
-			sACGameChar.Char_PlaySound(tEventPlaySound.soundName, tEventPlaySound.volume);
+			SACGameChar sacGameChar = superAnim.GetCon() as SACGameChar;
+			sacGameChar.Char_PlaySound(tEventPlaySound.soundName, tEventPlaySound.volume);
 		}
 
 		private void OnEvent_ObjectSendMessage(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventObjectSendMessage tEventObjectSendMessage;
-			superAnim = (arg as SuperAnim);
-			tEventObjectSendMessage = ((eve as VeldaVel.TEvent.TEventObjectSendMessage) as VeldaVel.TEvent.TEventObjectSendMessage);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventObjectSendMessage tEventObjectSendMessage = eve as VeldaVel.TEvent.TEventObjectSendMessage;
 			if (superAnim == null || tEventObjectSendMessage == null)
 			{
 				return;
 			}
-			object obj = superAnim.GetCon();
-			SACGameChar sACGameChar = (SACGameChar)(obj as SACGameChar);
-			sACGameChar.Object_SendMessage(tEventObjectSendMessage.objectName, tEventObjectSendMessage.funcName);
+			SACGameChar sacGameChar = superAnim.GetCon() as SACGameChar;
+			sacGameChar.Object_SendMessage(tEventObjectSendMessage.objectName, tEventObjectSendMessage.funcName);
 		}
 
 		private void OnEvent_SceneObjSendMessage(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventSceneObjSendMessage tEventSceneObjSendMessage;
-			superAnim = (arg as SuperAnim);
-			tEventSceneObjSendMessage = ((eve as VeldaVel.TEvent.TEventSceneObjSendMessage) as VeldaVel.TEvent.TEventSceneObjSendMessage);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventSceneObjSendMessage tEventSceneObjSendMessage = eve as VeldaVel.TEvent.TEventSceneObjSendMessage;
 			if (superAnim == null || tEventSceneObjSendMessage == null)
 			{
 				return;
 			}
-			object obj = superAnim.GetCon();
-			SACGameChar sACGameChar = (SACGameChar)(obj as SACGameChar);
-			sACGameChar.Char_SceneObjSendMessage(tEventSceneObjSendMessage.objectName, tEventSceneObjSendMessage.funcName, tEventSceneObjSendMessage.args);
+			SACGameChar sacGameChar = superAnim.GetCon() as SACGameChar;
+			sacGameChar.Char_SceneObjSendMessage(tEventSceneObjSendMessage.objectName, tEventSceneObjSendMessage.funcName, tEventSceneObjSendMessage.args);
 		}
 
 		private void OnEvent_CharEffectLayerInherit(VeldaVel.TEvent.ITEvent eve, object arg)
 		{
-			SuperAnim superAnim;
-			VeldaVel.TEvent.TEventCharEffectLayerInherit tEventCharEffectLayerInherit;
-			superAnim = (arg as SuperAnim);
-			tEventCharEffectLayerInherit = ((eve as VeldaVel.TEvent.TEventCharEffectLayerInherit) as VeldaVel.TEvent.TEventCharEffectLayerInherit);
+			SuperAnim superAnim = arg as SuperAnim;
+			VeldaVel.TEvent.TEventCharEffectLayerInherit tEventCharEffectLayerInherit = eve as VeldaVel.TEvent.TEventCharEffectLayerInherit;
 			if (superAnim == null || tEventCharEffectLayerInherit == null)
 			{
 				return;
 			}
-			object obj = superAnim.GetCon();
-			SACGameChar sACGameChar = (SACGameChar)(obj as SACGameChar);
-			sACGameChar.Char_SetEffectLayerInherit(tEventCharEffectLayerInherit.bInherit);
+			SACGameChar sacGameChar = superAnim.GetCon() as SACGameChar;
+			sacGameChar.Char_SetEffectLayerInherit(tEventCharEffectLayerInherit.bInherit);
 		}
 
 		/// <summary>

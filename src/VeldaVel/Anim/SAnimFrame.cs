@@ -50,15 +50,15 @@ namespace VeldaVel.Anim
 				// and it does not stop the load.
 				if (!(childNode.Name == "#comment"))
 				{
-					VeldaVel.TEvent.ITEvent item = VeldaVel.Struct.Singleton<VeldaVel.TEvent.TEventFactory>.It.Create(childNode.Name);
-					if (item == null)
+					VeldaVel.TEvent.ITEvent evt = VeldaVel.Struct.Singleton<VeldaVel.TEvent.TEventFactory>.It.Create(childNode.Name);
+					if (evt == null)
 					{
 						Debug.LogError("can not find event:" + childNode.Name);
 					}
 					else
 					{
-						item.LoadFromXml(childNode);
-						this.events.Add(item);
+						evt.LoadFromXml(childNode);
+						this.events.Add(evt);
 					}
 				}
 			}

@@ -38,11 +38,11 @@ namespace VeldaVel.Anim
 
 		private string MakeAnimName(string anim)
 		{
-			StringBuilder stringBuilder = new StringBuilder(200);
+			StringBuilder sbName = new StringBuilder(200);
 			// Sequences are looked up by model. Example: model "bat" with anim "run" gives
 			// "models/bat/run".
-			stringBuilder.AppendFormat("models/{0}/{1}", this._char.strModelName, anim);
-			return stringBuilder.ToString();
+			sbName.AppendFormat("models/{0}/{1}", this._char.strModelName, anim);
+			return sbName.ToString();
 		}
 
 		public void SAnimCall_PlayAnim(string anim, float fTime)

@@ -95,7 +95,7 @@ namespace VeldaVel.Char
         /// Attach runs before the transform check so a custom node can set up its transform there.
         /// The node is then registered under Name, replacing any hierarchy node with the same name.
         /// </summary>
-        private void AttackNode(CustomNode node)
+        private void AttachNode(CustomNode node)
         {
             if (node == null)
             {
@@ -114,7 +114,7 @@ namespace VeldaVel.Char
             for (var i = 0; i < _customs.Count; i++)
             {
                 var node = _customs[i];
-                AttackNode(node);
+                AttachNode(node);
             }
         }
 

@@ -38,8 +38,8 @@ namespace VeldaVel.MyCamera
                 return;
             // Elapsed time since the shake began; the shake runs while this stays under
             // _fLifeTime.
-            float deltaTime = Time.time - _fStartTime;
-            if (deltaTime < _fLifeTime)
+            float fElapsed = Time.time - _fStartTime;
+            if (fElapsed < _fLifeTime)
             {
                 // Take off last frame's offset first so offsets never pile up and the shake stays
                 // centred on the unshaken position.
@@ -54,12 +54,12 @@ namespace VeldaVel.MyCamera
 
                 //--每帧的偏移矢量为： 方向 * 偏移 * 第n次振动的偏移量 
                 //--计算偏移量绝对值, 应该从大的初值逐渐衰减到0,直到振动结束时,振幅变为0
-                float lifeFactor = (_fLifeTime - deltaTime) / _fLifeTime;
+                float lifeFactor = (_fLifeTime - fElapsed) / _fLifeTime;
                 // Clamp so rounding can never flip the sign and turn the decay into growth.
                 if (lifeFactor < 0)
                     lifeFactor = 0;
                 //--偏移矢量
-                _vOffset = vOffsetFactor * (-Mathf.Sin(PI2 * (deltaTime * _fFreq)) + _fPhase) * _fAmp * lifeFactor; ;
+                _vOffset = vOffsetFactor * (-Mathf.Sin(PI2 * (fElapsed * _fFreq)) + _fPhase) * _fAmp * lifeFactor; ;
                 pos += _vOffset;
 
                 //设定位置

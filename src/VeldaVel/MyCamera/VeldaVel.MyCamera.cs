@@ -422,7 +422,7 @@ namespace VeldaVel.MyCamera
 		    _timePast += Time.deltaTime;
 		    CaluSpeed ();
 
-		    float fDist = _speed * Time.deltaTime;
+		    float fStep = _speed * Time.deltaTime;
 
 		    Camera camera = _owner.camera;
 		    Vector3 vd = _vTarget - camera.transform.position;
@@ -434,10 +434,10 @@ namespace VeldaVel.MyCamera
 
 		    // Snaps when the step would overshoot or the time is up (the speed would turn
 		    // negative after it), so the camera lands exactly on the target.
-		    if (fDist >= dist || _timePast >= _halftime * 2) {
+		    if (fStep >= dist || _timePast >= _halftime * 2) {
 			    camera.transform.position = _vTarget;
 		    }else {
-			    CameraImpl.SetCameraPosition(camera, camera.transform.position + vd / dist * fDist);
+			    CameraImpl.SetCameraPosition(camera, camera.transform.position + vd / dist * fStep);
 		    }
 	    }
     }

@@ -14,17 +14,17 @@ namespace VeldaVel.Scene
         }
 
         /// <summary>
-        /// Puts the named CameraMgr camera at o's position and rotation. Nothing happens when that
-        /// item has no camera or o is null.
+        /// Puts the named CameraMgr camera at target's position and rotation. Nothing happens when that
+        /// item has no camera or target is null.
         /// </summary>
-        public void Camera_Align(string camera, Transform o)
+        public void Camera_Align(string camera, Transform target)
         {
             Camera cam = Singleton<CameraMgr>.It.GetCamera(camera).camera;
-            if (cam == null || o == null)
+            if (cam == null || target == null)
                 return;
 
-            CameraImpl.SetCameraPosition(cam, o.position);
-            cam.transform.rotation = o.rotation;
+            CameraImpl.SetCameraPosition(cam, target.position);
+            cam.transform.rotation = target.rotation;
         }
 
         /// <summary>

@@ -21,12 +21,12 @@ namespace VeldaVel.TEvent
         /// </summary>
         public bool Handle(ITEvent eve,object arg)
 		{
-            TEventHandlerDelegate deg;
-            if (_dictHandlers.TryGetValue(eve.GetTypeName(), out deg))
+            TEventHandlerDelegate handler;
+            if (_dictHandlers.TryGetValue(eve.GetTypeName(), out handler))
 	        {
                 try
                 {
-                    deg(eve, arg);
+                    handler(eve, arg);
                 }
                 catch (Exception ex)
                 {

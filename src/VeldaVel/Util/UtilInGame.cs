@@ -63,7 +63,7 @@ namespace VeldaVel.Util
 		    {
 			    GameObject objTarget = listTarget[i];
 			    
-			    GameChar charTarget = (GameChar)objTarget.GetComponent<GameChar>();
+			    GameChar charTarget = objTarget.GetComponent<GameChar>();
 			    if (charTarget == null)
 			    {
 				    continue ;
@@ -197,9 +197,7 @@ namespace VeldaVel.Util
 	    }
     public static void TurnUpdate(Transform owner, Vector3 vTargetPos)
     {
-        Vector3 _vOwnerPos = owner.position;
-        Vector3 v = vTargetPos - _vOwnerPos;
-        Vector3 vTargetDir = v;
+        Vector3 vTargetDir = vTargetPos - owner.position;
 
 
         // A zero direction has no valid LookRotation, so the turn is skipped.
@@ -208,14 +206,13 @@ namespace VeldaVel.Util
             return;
         }
 
-        Transform trans = owner;
         {
 
             // Eases a fraction of the remaining angle each frame. At 60 fps, t ≈ 5 × 0.0167 ≈
             // 0.083, so about 8% of the remaining turn.
-            trans.rotation = Quaternion.Slerp(trans.rotation, Quaternion.LookRotation(vTargetDir), const_fRotSpeed * Time.deltaTime);
+            owner.rotation = Quaternion.Slerp(owner.rotation, Quaternion.LookRotation(vTargetDir), const_fRotSpeed * Time.deltaTime);
             // Keeps only yaw, so a target above or below never tilts the character.
-            trans.eulerAngles = new Vector3(0, trans.eulerAngles.y, 0);
+            owner.eulerAngles = new Vector3(0, owner.eulerAngles.y, 0);
         }
 
     }
