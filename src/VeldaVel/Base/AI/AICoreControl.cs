@@ -173,10 +173,10 @@ namespace VeldaVel.Base.AI
 			// Freeze time has to be set after the state change, because the change creates a new
 			// state object.
 			this.ChangeState(AIState.enumAIState.AIState_BeAttackFreeze);
-			AIStateBeAttackFreeze aIStateBeAttackFreeze;
-			if ((aIStateBeAttackFreeze = (this.m_aiState as AIStateBeAttackFreeze)) != null)
+			AIStateBeAttackFreeze stateFreeze = this.m_aiState as AIStateBeAttackFreeze;
+			if (stateFreeze != null)
 			{
-				aIStateBeAttackFreeze.SetFreezeTime(fFreezeTime);
+				stateFreeze.SetFreezeTime(fFreezeTime);
 			}
 		}
 
@@ -185,32 +185,32 @@ namespace VeldaVel.Base.AI
 			this.ChangeState(AIState.enumAIState.AIState_FollowTarget);
 			// This cast is used without a null check; it relies on FollowTarget mapping to
 			// AIStateFollow.
-			AIStateFollow aIStateFollow = this.m_aiState as AIStateFollow;
+			AIStateFollow stateFollow = this.m_aiState as AIStateFollow;
 			Debug.Log("AICorControl FollowTarget:");
-			Debug.Log(aIStateFollow);
-			aIStateFollow.SetFollowTarget(tran);
+			Debug.Log(stateFollow);
+			stateFollow.SetFollowTarget(tran);
 		}
 
 		public void TraceCurTarget()
 		{
 			this.ChangeState(AIState.enumAIState.AIState_TraceTarget);
-			AIStateTraceTarget aIStateTraceTarget;
-			if ((aIStateTraceTarget = (this.m_aiState as AIStateTraceTarget)) != null)
+			AIStateTraceTarget stateTrace = this.m_aiState as AIStateTraceTarget;
+			if (stateTrace != null)
 			{
-				aIStateTraceTarget.SetTimeOut(this.GetTraceTimeOut());
+				stateTrace.SetTimeOut(this.GetTraceTimeOut());
 			}
 		}
 
 		public override void AttackTarget(GameObject obj)
 		{
-			GameChar gameChar;
+			GameChar charTarget = obj.GetComponent<GameChar>();
 			// The Unity bool conversion treats destroyed components as false as well as null.
-			if (!(gameChar = obj.GetComponent<GameChar>()))
+			if (!charTarget)
 			{
 				return;
 			}
 			// Non-enemies are ignored, and a dead owner does not take a target.
-			if (!this.GetFightController().IsEnemy(gameChar.GetFightCtrl()))
+			if (!this.GetFightController().IsEnemy(charTarget.GetFightCtrl()))
 			{
 				return;
 			}
@@ -218,7 +218,7 @@ namespace VeldaVel.Base.AI
 			{
 				return;
 			}
-			this.m_charTarget = gameChar;
+			this.m_charTarget = charTarget;
 			this.ChangeState(this.GetCombatState());
 		}
 

@@ -40,77 +40,77 @@ namespace VeldaVel.Base.AI
 
 		public static AIState CreateAIState(IAICoreControl aiCore, AIState.enumAIState state)
 		{
-			AIState aIState = null;
+			AIState aiState = null;
 			switch (state)
 			{
 			case AIState.enumAIState.AIState_Idle:
-				aIState = new AIStateIdle();
+				aiState = new AIStateIdle();
 				break;
 			case AIState.enumAIState.AIState_IdleMove:
-				aIState = new AIStateIdleMove();
+				aiState = new AIStateIdleMove();
 				break;
 			case AIState.enumAIState.AIState_FollowTarget:
-				aIState = new AIStateFollow();
+				aiState = new AIStateFollow();
 				break;
 			case AIState.enumAIState.AIState_RoleIdle:
-				aIState = new AIStateRoleIdle();
+				aiState = new AIStateRoleIdle();
 				break;
 			case AIState.enumAIState.AIState_MoveTo:
-				aIState = new AIStateMoveTo();
+				aiState = new AIStateMoveTo();
 				break;
 			case AIState.enumAIState.AIState_AttackTarget:
-				aIState = new AIStateAttackTarget();
+				aiState = new AIStateAttackTarget();
 				break;
 			case AIState.enumAIState.AIState_TraceTarget:
-				aIState = new AIStateTraceTarget();
+				aiState = new AIStateTraceTarget();
 				break;
 			case AIState.enumAIState.AIState_Dead:
-				aIState = new AIStateDead();
+				aiState = new AIStateDead();
 				break;
 			case AIState.enumAIState.AIState_WatchEnemy:
-				aIState = new AIStateWatchEnemy();
+				aiState = new AIStateWatchEnemy();
 				break;
 			case AIState.enumAIState.AIState_WETurnAround:
-				aIState = new AIStateWETurnAround();
+				aiState = new AIStateWETurnAround();
 				break;
 			case AIState.enumAIState.AIState_BeAttackFreeze:
-				aIState = new AIStateBeAttackFreeze();
+				aiState = new AIStateBeAttackFreeze();
 				break;
 			case AIState.enumAIState.AIState_BeAttackRaise:
-				aIState = new AIStateBeAttackRaise();
+				aiState = new AIStateBeAttackRaise();
 				break;
 			// Dead shares the idle class for this group, so there is no separate dead behaviour.
 			case AIState.enumAIState.RAIState_Idle:
 			case AIState.enumAIState.RAIState_Dead:
-				aIState = new RAIStateIdle();
+				aiState = new RAIStateIdle();
 				break;
 			case AIState.enumAIState.RAIState_MoveTo:
-				aIState = new RAIStateMoveTo();
+				aiState = new RAIStateMoveTo();
 				break;
 			case AIState.enumAIState.RAIState_DoAction:
-				aIState = new RAIStateDoAction();
+				aiState = new RAIStateDoAction();
 				break;
 			case AIState.enumAIState.RAIState_CombatWait:
-				aIState = new RAIStateCombatWait();
+				aiState = new RAIStateCombatWait();
 				break;
 			case AIState.enumAIState.RAIState_MeleeAttackTarget:
-				aIState = new RAIMeleeAttackTarget();
+				aiState = new RAIMeleeAttackTarget();
 				break;
 			case AIState.enumAIState.RAIState_MeleeTraceTarget:
-				aIState = new RAIMeleeTraceTarget();
+				aiState = new RAIMeleeTraceTarget();
 				break;
 			case AIState.enumAIState.RAIState_AttackTarget:
-				aIState = new RAIStayAttackTarget();
+				aiState = new RAIStayAttackTarget();
 				break;
 			}
 			// Unmapped values such as AIState_null return null without being initialised.
-			if (aIState != null)
+			if (aiState != null)
 			{
 				// The type is set before Create, so overrides of Create can already read it.
-				aIState.SetStateType(state);
-				aIState.Create(aiCore);
+				aiState.SetStateType(state);
+				aiState.Create(aiCore);
 			}
-			return aIState;
+			return aiState;
 		}
 
 		protected void SetStateType(AIState.enumAIState state)

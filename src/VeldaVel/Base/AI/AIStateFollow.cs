@@ -72,12 +72,12 @@ namespace VeldaVel.Base.AI
 			{
 				this.m_ctrlMove.Stop();
 			}
-			Vector3 position = this.m_tranTarget.position;
-			Vector3 position2 = this.aiCore.GetOwner().transform.position;
-			Vector3 vector = position2 - position;
+			Vector3 vTarget = this.m_tranTarget.position;
+			Vector3 vSelf = this.aiCore.GetOwner().transform.position;
+			Vector3 vBetween = vSelf - vTarget;
 			// A new destination is set only beyond 2.4 units, so the follower stays still near the
 			// target.
-			if (vector.magnitude > 2.4f)
+			if (vBetween.magnitude > 2.4f)
 			{
 				bool bHit;
 				Vector3 targetPos = this.GetTargetPos(out bHit);
@@ -92,19 +92,19 @@ namespace VeldaVel.Base.AI
 		{
 			Ray ray = default(Ray);
 			RaycastHit raycastHit = default(RaycastHit);
-			Vector3 position = this.m_tranTarget.position;
-			Vector3 position2 = this.aiCore.GetOwner().transform.position;
-			Vector3 vector = position2 - position;
-			vector.Normalize();
-			ray.origin = position;
-			ray.direction = vector;
+			Vector3 vTarget = this.m_tranTarget.position;
+			Vector3 vSelf = this.aiCore.GetOwner().transform.position;
+			Vector3 vDir = vSelf - vTarget;
+			vDir.Normalize();
+			ray.origin = vTarget;
+			ray.direction = vDir;
 			if (Physics.Raycast(ray, out raycastHit, 1.2f))
 			{
 				bHit = true;
 				return raycastHit.point;
 			}
 			bHit = false;
-			return position + vector * 2f;
+			return vTarget + vDir * 2f;
 		}
 	}
 }

@@ -47,10 +47,10 @@ namespace VeldaVel.Base.AI
 			if (this.m_fTimeLastSearch >= 1f)
 			{
 				this.m_fTimeLastSearch = 0f;
-				GameChar gameChar = this.SearchEnemyNearest();
-				if (gameChar)
+				GameChar charEnemy = this.SearchEnemyNearest();
+				if (charEnemy)
 				{
-					this.aiCore.AttackTarget(gameChar.gameObject);
+					this.aiCore.AttackTarget(charEnemy.gameObject);
 				}
 			}
 		}

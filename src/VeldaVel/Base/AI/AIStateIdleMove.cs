@@ -12,12 +12,12 @@ namespace VeldaVel.Base.AI
 
 		public override void OnEnter()
 		{
-			Vector3 vec = default(Vector3);
-			Vector3 position = this.aiCore.GetOwner().transform.position;
+			Vector3 vDest = default(Vector3);
+			Vector3 vSelf = this.aiCore.GetOwner().transform.position;
 			// Moves 0 to 9.99 units in +x and +z only. y stays 0, not the current height.
-			vec.x = position.x + (float)UnityEngine.Random.RandomRange(0, 1000) / 100f;
-			vec.z = position.z + (float)UnityEngine.Random.RandomRange(0, 1000) / 100f;
-			this.aiCore.GetMoveCtrl().MoveTo(vec);
+			vDest.x = vSelf.x + UnityEngine.Random.RandomRange(0, 1000) / 100f;
+			vDest.z = vSelf.z + UnityEngine.Random.RandomRange(0, 1000) / 100f;
+			this.aiCore.GetMoveCtrl().MoveTo(vDest);
 		}
 
 		public override void OnLeave()

@@ -69,25 +69,25 @@ namespace VeldaVel.Base.AI
 			{
 				return;
 			}
-			bool flag = false;
+			bool bRetrace = false;
 			// An x,z of exactly zero is treated as no previous target.
 			if (this.m_vLastTarget.x == 0f && this.m_vLastTarget.z == 0f)
 			{
-				flag = true;
+				bRetrace = true;
 			}
 			else
 			{
-				Vector3 vector = this.m_vLastTarget;
-				vector -= attackTarget.transform.position;
-				vector.y = 0f;
+				Vector3 vMoved = this.m_vLastTarget;
+				vMoved -= attackTarget.transform.position;
+				vMoved.y = 0f;
 				// Re-paths only when the target has moved more than 0.1 units in the horizontal
 				// plane.
-				if (vector.sqrMagnitude >= 0.01f)
+				if (vMoved.sqrMagnitude >= 0.01f)
 				{
-					flag = true;
+					bRetrace = true;
 				}
 			}
-			if (flag)
+			if (bRetrace)
 			{
 				// m_vLastTarget is never updated here, so the zero check stays true and the owner
 				// re-paths every tick.

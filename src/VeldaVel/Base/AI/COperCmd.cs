@@ -8,7 +8,7 @@ namespace VeldaVel.Base.AI
     public class OperCmd
     {
         /// <summary>
-        /// Tag for the command. Nothing shown reads it.
+        /// Tag for the command. Nothing reads it.
         /// </summary>
         public string strType;
 

@@ -218,11 +218,11 @@ namespace VeldaVel.Base.AI
 			// Null if CreateAIState made another type for this enum value, or if the state was
 			// already freeze (then no new state was made). In both cases the freeze time is not
 			// set.
-			AIStateBeAttackFreeze a = ( m_aiState as AIStateBeAttackFreeze );
-			if( a == null )
+			AIStateBeAttackFreeze stateFreeze = ( m_aiState as AIStateBeAttackFreeze );
+			if( stateFreeze == null )
 				return;
 			
-			a.SetFreezeTime( fFreezeTime );
+			stateFreeze.SetFreezeTime( fFreezeTime );
         }
 
 		/// <summary>
@@ -234,11 +234,11 @@ namespace VeldaVel.Base.AI
 			// AICoreControl and fails on this one. The melee trace keeps its own timeout, so the cast
 			// below gives null and no timeout is set.
 			ChangeState( AIState.enumAIState.RAIState_MeleeTraceTarget );
-			AIStateTraceTarget a = ( m_aiState as AIStateTraceTarget );
-			if( a == null )
+			AIStateTraceTarget stateTrace = ( m_aiState as AIStateTraceTarget );
+			if( stateTrace == null )
 				return;
 			
-			a.SetTimeOut( GetTraceTimeOut() );
+			stateTrace.SetTimeOut( GetTraceTimeOut() );
 		}
 
 		#region 攻击目标

@@ -7,7 +7,7 @@ namespace VeldaVel.Base.Effect
     public abstract class BaseEffect : VeldaVel.Res.SimplePoolObj
     {
 		/// <summary>
-		/// Only used in debug logs. Nothing shown ever sets it, so it stays 0.
+		/// Only used in debug logs. Nothing ever sets it, so it stays 0.
 		/// </summary>
 		protected int _poolID = 0;
 		protected int _allocID = 0;

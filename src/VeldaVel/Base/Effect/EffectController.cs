@@ -328,22 +328,22 @@ namespace VeldaVel.Base.Effect
                 return null;
             }
 
-            var l = Singleton<SimpleObjectPool>.It.Create<LineEffect>();
-            l.InitAndAddRef();
-            Singleton<EffectManager>.It.CreateEffect(strName, l);
+            var eff = Singleton<SimpleObjectPool>.It.Create<LineEffect>();
+            eff.InitAndAddRef();
+            Singleton<EffectManager>.It.CreateEffect(strName, eff);
 
-            l.InitEffect(this, AllocEffectID());
-            l.effect = null;
-            SetEffectLayer(l);
+            eff.InitEffect(this, AllocEffectID());
+            eff.effect = null;
+            SetEffectLayer(eff);
             // An explicit target layer is kept over the inherited one.
             if (nTargetLayer != -1)
             {
-                l.nTargetLayer = nTargetLayer;
+                eff.nTargetLayer = nTargetLayer;
             }
-            l.SetLifeTime(fLife);
+            eff.SetLifeTime(fLife);
 
-            m_listOnce.Add(l);
-            return l;
+            m_listOnce.Add(eff);
+            return eff;
         }
 
         /// <summary>
