@@ -483,14 +483,14 @@ namespace VeldaVel.AB
 
             // 2.正在申请的 找到strName的，卸掉它
             i = 0;
-            AssetInAB _asset;
+            AssetInAB asset;
             while (i < _assets.Count)
             {
-                _asset = _assets[i];
-                if (_asset.Name == strName && _asset.CanUnload())
+                asset = _assets[i];
+                if (asset.Name == strName && asset.CanUnload())
                 {
-                    _asset.Unload();
-                    _assets.Remove(_asset);
+                    asset.Unload();
+                    _assets.Remove(asset);
                 }
                 else
                 {
@@ -559,8 +559,8 @@ namespace VeldaVel.AB
 
         bool IsBeDepend()
         {
-            var url = Singleton<ABUrlDB>.It.FullUrlToUrl(_url);
-            return Singleton<SAssetBundleMgr>.It.df.IsBeDepend(url);
+            var relUrl = Singleton<ABUrlDB>.It.FullUrlToUrl(_url);
+            return Singleton<SAssetBundleMgr>.It.df.IsBeDepend(relUrl);
         }
         
         /// <summary>
@@ -584,8 +584,8 @@ namespace VeldaVel.AB
         /// </summary>
         void CheckReloadAB(string strName, System.Type type)
         {
-            AssetInAB _asset;
-            if (_bWWWUnloaded && _bDone && !Asset_TryGetValue(strName, type, out _asset))
+            AssetInAB asset;
+            if (_bWWWUnloaded && _bDone && !Asset_TryGetValue(strName, type, out asset))
             {
                 // 主AB的wwww已经卸载
                 // 并且loadAB已经完成

@@ -67,26 +67,26 @@ namespace VeldaVel.AB
         /// The first request for a url creates the AB and starts its download; later requests only
         /// add assets to it.
         /// </summary>
-        public AB LoadAB(string url, string asset, ResNotify callback, bool bScene, System.Type type = null)
+        public AB LoadAB(string url, string strName, ResNotify callback, bool bScene, System.Type type = null)
         {
             AB ab;
             if (_dictABs.TryGetValue(url, out ab))
             {
-                ab.LoadAsset(asset, callback, bScene, type);
+                ab.LoadAsset(strName, callback, bScene, type);
             }
             else
             {
                 ab = new AB();
                 AddAB(url, ab);
                 ab.Load(url);
-                ab.LoadAsset(asset, callback, bScene, type);
+                ab.LoadAsset(strName, callback, bScene, type);
             }
             return ab;
         }
 
-        public AB LoadABScene(string url, string asset, ResNotify callback)
+        public AB LoadABScene(string url, string strName, ResNotify callback)
         {
-            AB ab = LoadAB(url, asset, callback, true);
+            AB ab = LoadAB(url, strName, callback, true);
             // Scene bundles must keep their bundle, so automatic release is turned off after the
             // load is set up.
             ab.SetCanAutoReleaseWWW(false);

@@ -11,9 +11,9 @@ namespace VeldaVel.Effect
         /// <summary>
         /// Takes its own reference so the effect stays alive until the resource arrives.
         /// </summary>
-        public LoadEffectResNotify(BaseEffect c)
+        public LoadEffectResNotify(BaseEffect effect)
         {
-            m_effect = c;
+            m_effect = effect;
             m_effect.AddRef();
         }
 

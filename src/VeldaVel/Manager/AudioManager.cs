@@ -204,8 +204,7 @@ namespace VeldaVel.Manager{
                 return;
             }
 
-            AudioSource src = null;
-            src = GetAudioSource ();
+            AudioSource src = GetAudioSource ();
             if (src == null)
             {
                 return;

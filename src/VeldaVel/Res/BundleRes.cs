@@ -15,9 +15,9 @@ namespace VeldaVel.Res
         {
         }
 
-        public void Init(VeldaVel.AB.AB obj, string name, System.Type type)
+        public void Init(VeldaVel.AB.AB ab, string name, System.Type type)
         {
-            _bundle = obj;
+            _bundle = ab;
             _name = name;
             _type = type;
         }

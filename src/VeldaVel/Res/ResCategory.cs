@@ -71,14 +71,14 @@ namespace VeldaVel.Res
             BaseRes res = null;
             // The null check makes the first entry the starting pick, so even ties at 999 still
             // release something.
-            int p = 999;
+            int nMinPriority = 999;
             int resIndex = -1;
             for (int i = 0; i < _reses.Count; ++i)
             {
-                if (null==res || _reses[i].GetPriorityValue() < p)
+                if (null==res || _reses[i].GetPriorityValue() < nMinPriority)
                 {
                     res = _reses[i];
-                    p = _reses[i].GetPriorityValue();
+                    nMinPriority = _reses[i].GetPriorityValue();
                     resIndex = i;
                 }
             }

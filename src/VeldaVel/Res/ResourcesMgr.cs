@@ -205,16 +205,16 @@ namespace VeldaVel.Res
     /// </summary>
     public string BuildBundleString(string url, string name, System.Type t)
     {
-      StringBuilder strFullName = new StringBuilder(url, 255);
+      StringBuilder sbFullName = new StringBuilder(url, 255);
       if (t == null) //for local scene, try with [name]
       {
-        strFullName.AppendFormat("/[{0}]", name);
+        sbFullName.AppendFormat("/[{0}]", name);
       }
       else
       {
-        strFullName.AppendFormat("/[{0}{1}]", name, t.ToString());
+        sbFullName.AppendFormat("/[{0}{1}]", name, t.ToString());
       }
-      return strFullName.ToString();
+      return sbFullName.ToString();
     }
     AB.AB LoadAB(string url, string name, ResNotify notify, System.Type type, bool bScene)
     {
@@ -225,14 +225,14 @@ namespace VeldaVel.Res
 
     public BaseRes FindBundleRes(string url, string name, System.Type t)
     {
-      string strFullName = BuildBundleString(url, name, t);
-      return FindRes(strFullName);
+      string sbFullName = BuildBundleString(url, name, t);
+      return FindRes(sbFullName);
     }
     //type = null bscene
     public BaseRes LoadBundleRes(string url, string name, ResNotify notify, System.Type type, bool bScene= false, eResLifeType life = eResLifeType.lifetype_delay)
     {
-      string strFullName = BuildBundleString(url, name, type);
-      BaseRes baseRes  = FindRes(strFullName);
+      string sbFullName = BuildBundleString(url, name, type);
+      BaseRes baseRes  = FindRes(sbFullName);
       BundleRes brRes;
       // On a cache hit LoadAB is still called, so the bundle manager sees the request again. Its
       // return value is ignored.
@@ -253,7 +253,7 @@ namespace VeldaVel.Res
       if (ab == null) return null;
       brRes = new BundleRes();
       brRes.Init( ab, name, type);
-      AddRes(strFullName, brRes);
+      AddRes(sbFullName, brRes);
       if(notify!=null)
         notify.res = brRes;
       brRes.ChangeResLife(life);

@@ -282,9 +282,9 @@ namespace VeldaVel.Res
       // skipped.
       for (int i = 0; i < _reqs.Count; )
       {
-        SAssetBundleLoadReq step = _reqs[i];
-        step.Update();
-        if (step.IsOver())
+        SAssetBundleLoadReq req = _reqs[i];
+        req.Update();
+        if (req.IsOver())
           _reqs.RemoveAt(i);
         else
           i++;

@@ -25,10 +25,10 @@ namespace VeldaVel.Res
   /// </summary>
   public class SResProxy_SAsset :ISResProxy
   {
-    SAssetBundleLoadReq _res;
-    public SResProxy_SAsset(SAssetBundleLoadReq res)
+    SAssetBundleLoadReq _req;
+    public SResProxy_SAsset(SAssetBundleLoadReq req)
     {
-      _res = res;
+      _req = req;
     }
     public void Lock()
     {
