@@ -3,11 +3,11 @@ using VeldaVel.Manager;
 
 public class AppComponent : MonoBehaviour
 {
-    private GameObject gm;
+    private GameObject anchor;
 
     void Start()
     {
-        gm = GameObject.Find("Anchor");
+        anchor = GameObject.Find("Anchor");
         // Normal speed on start, whatever an earlier scene left.
         Time.timeScale = 1;
     }

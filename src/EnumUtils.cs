@@ -15,11 +15,11 @@ public class EnumUtils
         Type enumType = typeof(T);
         Array arr = Enum.GetValues(enumType);
 
-        foreach (T vals in arr)
+        foreach (T enumVal in arr)
         {
-            if (GetString<T>(vals).Equals(str, comparisonType))
+            if (GetString<T>(enumVal).Equals(str, comparisonType))
             {
-                return vals;
+                return enumVal;
             }
         }
 

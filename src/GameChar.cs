@@ -125,8 +125,7 @@ public partial class GameChar : MonoBehaviour {
 	{
 		if (tranModel != null)
 		{
-			Animation animation = tranModel.GetComponent<Animation>();
-			return animation;
+			return tranModel.GetComponent<Animation>();
 		}
 
 		return null;

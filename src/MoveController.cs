@@ -131,7 +131,6 @@ public class MoveController
 		Vector3 vStartPos = m_transform.position ;
 		Vector3 vTargetPos = m_charTarget.transform.position ;
 		Vector3 v = vStartPos - vTargetPos  ;
-		float fDist = v.magnitude ;
 		v.Normalize();
 		float fAngel = Turn.Atan(v.x,v.z);
 		
@@ -214,7 +213,7 @@ public class MoveController
 		float tSecond = Time.deltaTime ;
 		
 		//这一帧能移动多少距离?  的运动学公式   
-		float fTempSpeed = m_fMoveSpeed * tSecond + 0.5f * m_fAcceleration * tSecond * tSecond;
+		float fStepDist = m_fMoveSpeed * tSecond + 0.5f * m_fAcceleration * tSecond * tSecond;
 		float fDistance = 0;
         //加速度运算
 		m_fMoveSpeed += m_fAcceleration * tSecond ;
@@ -226,7 +225,7 @@ public class MoveController
 		Vector3 vDir = fLen > 0 ? v / fLen : Vector3.zero;
 		// Arrives when the remaining distance fits in this frame's step. bEndFlag is set only
 		// after the last queued target.
-		if (fLen <= fTempSpeed )
+		if (fLen <= fStepDist )
 		{
 			GetNextTarget() ;
             bEndFlag = m_listTarget.Count == 0;//设置目标是否全部已经到达
@@ -236,17 +235,17 @@ public class MoveController
 		}
 		else
 		{
-			fDistance = fTempSpeed;
+			fDistance = fStepDist;
 		}
 		
 		
 		//面向目标方向
-		Vector3 _vTargetDir = vTarget - vStartPos;
-		_vTargetDir.y = 0;
+		Vector3 vTargetDir = vTarget - vStartPos;
+		vTargetDir.y = 0;
         // sqrMagnitude 0.01 means within 0.1 units. No turning happens that close.
-        if (_bChangeDir && (_vTargetDir.sqrMagnitude > 0.01f))
+        if (_bChangeDir && (vTargetDir.sqrMagnitude > 0.01f))
         {
-            m_transform.rotation = Quaternion.Slerp(m_transform.rotation, Quaternion.LookRotation(_vTargetDir), const_fRotSpeed * Time.deltaTime);
+            m_transform.rotation = Quaternion.Slerp(m_transform.rotation, Quaternion.LookRotation(vTargetDir), const_fRotSpeed * Time.deltaTime);
             m_transform.eulerAngles = new Vector3(0, m_transform.eulerAngles.y, 0);
         }
  
@@ -262,25 +261,25 @@ public class MoveController
 		}
 		else
 		{
-			Vector3 ret;
+			Vector3 vNewPos;
 				if(bEndFlag) {
-					ret = vTarget;	
+					vNewPos = vTarget;	
 					if (bDropToGround)
 					{
 						// The final landing uses ground height with no jump offset.
-						ret.y = Pick.GetHeight(ret.x, ret.z);
+						vNewPos.y = Pick.GetHeight(vNewPos.x, vNewPos.z);
 					}
 				}
 				else {
-					ret = m_transform.position;
-					ret += vDir*fDistance;
+					vNewPos = m_transform.position;
+					vNewPos += vDir*fDistance;
 					if (bDropToGround)
 					{
 						// _fCurHeight is read only on this path without a CharacterController.
-						ret.y = Pick.GetHeight(ret.x, ret.z) + _fCurHeight;
+						vNewPos.y = Pick.GetHeight(vNewPos.x, vNewPos.z) + _fCurHeight;
 					}
 				}
-			m_transform.position = ret ;
+			m_transform.position = vNewPos ;
 		}
 	}
 	
@@ -342,16 +341,15 @@ public class MoveController
 				
 			}
 			
-			Vector3 vTemp = new Vector3();
-			vTemp = vTargetPos  ;
+			Vector3 vOrbitPos = vTargetPos  ;
 			// Keeps the current radius fDist and moves along the circle.
-			vTemp.x = vTemp.x + fDist * Mathf.Cos(fAngel);
-			vTemp.z = vTemp.z + fDist * Mathf.Sin(fAngel);
+			vOrbitPos.x = vOrbitPos.x + fDist * Mathf.Cos(fAngel);
+			vOrbitPos.z = vOrbitPos.z + fDist * Mathf.Sin(fAngel);
 			
-			if (vTemp != vStartPos)
+			if (vOrbitPos != vStartPos)
 			{
 				//计算方向
-				Vector3 vTargetDir = vTemp - vStartPos;
+				Vector3 vTargetDir = vOrbitPos - vStartPos;
 				vTargetDir.y = 0 ;
 				vTargetDir.Normalize();
 				// A unit vector, so the orbit speed is 1 unit/s regardless of m_fMoveSpeed.
@@ -385,19 +383,16 @@ public class MoveController
 		}
 		
 		Vector3 vStartPos = m_transform.position;
-		Vector3 vDuration = vPos;
-		
-		
-		vDuration -= vStartPos;
+		Vector3 vOffset = vPos - vStartPos;
 		
 		// Targets closer than 0.1 units are ignored.
-		if (vDuration.sqrMagnitude < 0.01f)
+		if (vOffset.sqrMagnitude < 0.01f)
 		{
 			return ;
 		}
 		
 		//计算实际速度=跳跃d/总时间;
-		m_fMoveSpeed = vDuration.magnitude / _timeTotal;
+		m_fMoveSpeed = vOffset.magnitude / _timeTotal;
 		
 		_timePast = 0;
 		_fJumpHeight = fHeight;

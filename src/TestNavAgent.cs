@@ -13,7 +13,7 @@ public class TestNavAgent : MonoBehaviour {
 		{
 			Vector3? endpoint = GetClickPosition();
 			
-			UnityEngine.NavMeshAgent agent = GetComponent<UnityEngine.NavMeshAgent>() as NavMeshAgent;
+			UnityEngine.NavMeshAgent agent = GetComponent<UnityEngine.NavMeshAgent>();
 			
 			if( agent != null && endpoint != null )
 				agent.SetDestination(endpoint.Value );
@@ -36,8 +36,7 @@ public class TestNavAgent : MonoBehaviour {
 		// The ray reaches only 10 units; a miss returns null, and the agent keeps its destination.
 		if( Physics.Raycast(ray, out hitInfo, 10 ))
 		{
-			Vector3 pos = hitInfo.point;
-			return pos;
+			return hitInfo.point;
 		}				
 		
 		return null;

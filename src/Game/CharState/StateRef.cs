@@ -2,7 +2,7 @@ namespace Game.CharState
 {
     public class StateRef
     {
-        int m_iState;
+        int m_iRefCount;
 
         public StateRef()
         {
@@ -10,18 +10,18 @@ namespace Game.CharState
 
         public void AddRef()
         {
-            m_iState++;
+            m_iRefCount++;
         }
 
         public void ReleaseRef()
         {
             // The count can drop below zero, and then it takes more than one add to re-enter.
-            m_iState--;
+            m_iRefCount--;
         }
 
         public bool IsInState()
         {
-            return m_iState > 0;
+            return m_iRefCount > 0;
         }
     }
 }
